@@ -257,7 +257,7 @@ public class HudDealingArea : HudCardRow
         DiscardUnUsedCard();
 
         // Handle rules for delaer option discard cards
-        uint uiDicardedCards = gmMgr.CardDeckCont.GetNoOfDiscardedCards();
+        uint uiDicardedCards = (uint)gmMgr.CardDeckCont.GetNoOfDiscardedCards();
         if(uiDicardedCards > 0)
         {
             EnableDiscardedCards(true);
