@@ -388,7 +388,7 @@ public class GameRules : MonoBehaviour
 					score.FoulHand ();
 					return;
 				} else if (nHighestSinglePairValue == nHighestClassicPairValue &&
-				           m_middleSingleSorted [0] < m_topSingleSorted [0]) {
+				           m_middleSingleSorted [2] < m_topSingleSorted [0]) {
 					score.FoulHand ();
 					return;
 				}
