@@ -72,8 +72,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		internal IEnumerable<Component> Components { get { return m_components; } }
-
 		/// <summary>Activating an object after its scene is built awakes what was never awoken below it.</summary>
 		public void SetActive(bool value)
 		{
@@ -370,7 +368,7 @@ namespace UnityEngine
 		{
 			if (s_nBuildingScene != -1)
 				return;
-			foreach (Component c in go.Components)
+			foreach (Component c in go.m_components)
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && !mb.m_bAwoken)
@@ -421,7 +419,7 @@ namespace UnityEngine
 
 		static void Collect(Transform t, List<MonoBehaviour> scripts)
 		{
-			foreach (Component c in t.gameObject.Components)
+			foreach (Component c in t.gameObject.m_components)
 				if (c is MonoBehaviour)
 					scripts.Add((MonoBehaviour)c);
 			foreach (Transform child in t.m_children.ToArray())
@@ -445,7 +443,7 @@ namespace UnityEngine
 		{
 			foreach (Transform child in go.transform.m_children.ToArray())
 				DestroyNow(child.gameObject);
-			foreach (Component c in go.Components)
+			foreach (Component c in go.m_components)
 				c.m_bDestroyed = true;
 			go.m_bDestroyed = true;
 			(go.transform.parent == null ? s_roots : go.transform.parent.m_children).Remove(go.transform);

@@ -34,7 +34,6 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		Engine.Reset();
 		Utils.s_bIsSkillZGame = false;
 		Application.persistentDataPath = m_saveDir;
 		Console.SetOut(Out);
