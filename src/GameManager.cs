@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour
 			Save.s_SaveData.SaveData ();
 		}
 
-		while (m_eGameState != eGameState.eGameCanEnd) {
+		while (m_eGameState < eGameState.eGameCanEnd) {
 			yield return null;
 		}
 
@@ -161,8 +161,8 @@ public class GameManager : MonoBehaviour
 	}
 
 	public void OnReplayPressed () {
-		// Replay is accepted only after evaluation and before the score display finishes.
-		if (m_eGameState == eGameState.eGameEvaluateWaitEnd) {
+		// Replay is accepted once the score display has finished, as the replay button shows then.
+		if (m_eGameState == eGameState.eGameCanEnd) {
 			m_eGameState = eGameState.eGameStartNewGame;
 		}
 	}

@@ -630,9 +630,9 @@ public class GameRules : MonoBehaviour
 				m_fantasyLandHand [i] = result [i];
 			}
 		}
-		m_onFantasyLandEnded ();
-		// Cleared last, so GetFantasyLandResult returns null until the search completes.
+		// Cleared before the callback, so GetFantasyLandResult returns the hand from then on.
 		m_FantasyCoroutine = null;
+		m_onFantasyLandEnded ();
 	}
 	
 	public GameScores GetFantasyLandScore() {

@@ -47,6 +47,12 @@ public class Save : MonoBehaviour {
 		if( File.Exists( Application.persistentDataPath + SAVE_DATA_FILE ) )
 		{
 			FileStream file = File.Open( Application.persistentDataPath + SAVE_DATA_FILE, FileMode.Open ); 
+			// A file too short for the 12 bytes read below is treated like another version.
+			if( file.Length < 12 )
+			{
+				file.Close();
+				return false;
+			}
 			BinaryReader reader = new BinaryReader( file );
 			PlayerData data = new PlayerData();
 			// Read order must match SaveData: version byte, 8-byte score, then three bools, 12

@@ -81,7 +81,8 @@ public class RulesTests : GameTest
 	[Fact]
 	public void FantasySearchFindsTheBestArrangementAndAddsItToTheGame()
 	{
-		GameScores game = Evaluate("Qs Qh 2c  3s 3h 3d 7c 8s  As Ad Ac 9h 9d");
+		List<Card> table = Cards("Qs Qh 2c  3s 3h 3d 7c 8s  As Ad Ac 9h 9d"), seenAtEnd = null;
+		GameScores game = m_rules.EvaluateTable((ref List<Card> list) => list.AddRange(table), () => seenAtEnd = m_rules.GetFantasyLandResult());
 		List<Card> hand = Cards("Kd 2h 7s 3h 8s 4h 9s 5h Ts 6h Js Kc 2d");
 		m_rules.ComputeFantasyLand((ref List<Card> list) => list.AddRange(hand));
 		Assert.Null(m_rules.GetFantasyLandResult());
@@ -91,6 +92,7 @@ public class RulesTests : GameTest
 		Assert.Equal(8 + 30 + 15, m_rules.GetFantasyLandScore().m_nTotalScore);
 		Assert.Equal(7 + 2 + 6 + 3 + 53, game.m_nTotalScore);
 		List<Card> best = m_rules.GetFantasyLandResult();
+		Assert.Same(best, seenAtEnd);
 		Assert.Equal(new[] { 13, 13, 2 }, best.Take(3).Select(c => (int)c.m_nValue).OrderBy(v => -v));
 		Assert.All(best.Skip(3).Take(5), c => Assert.Equal(eSuitTypes.eHearts, c.m_suit));
 	}
