@@ -23,10 +23,10 @@ public class RulesTests : GameTest
 			m_nValue = (byte)("23456789TJQKA".IndexOf(c[0]) + 2), m_suit = (eSuitTypes)"shdc".IndexOf(c[1]) }).ToList();
 	}
 
-	GameScores Evaluate(string table)
+	GameScores Evaluate(string table, GameRules.OnFantasyLandEvaluateEnded onEnded = null)
 	{
 		List<Card> cards = Cards(table);
-		return m_rules.EvaluateTable((ref List<Card> list) => list.AddRange(cards), () => { });
+		return m_rules.EvaluateTable((ref List<Card> list) => list.AddRange(cards), onEnded ?? (() => { }));
 	}
 
 	[Theory]
@@ -81,8 +81,8 @@ public class RulesTests : GameTest
 	[Fact]
 	public void FantasySearchFindsTheBestArrangementAndAddsItToTheGame()
 	{
-		List<Card> table = Cards("Qs Qh 2c  3s 3h 3d 7c 8s  As Ad Ac 9h 9d"), seenAtEnd = null;
-		GameScores game = m_rules.EvaluateTable((ref List<Card> list) => list.AddRange(table), () => seenAtEnd = m_rules.GetFantasyLandResult());
+		List<Card> seenAtEnd = null;
+		GameScores game = Evaluate("Qs Qh 2c  3s 3h 3d 7c 8s  As Ad Ac 9h 9d", () => seenAtEnd = m_rules.GetFantasyLandResult());
 		List<Card> hand = Cards("Kd 2h 7s 3h 8s 4h 9s 5h Ts 6h Js Kc 2d");
 		m_rules.ComputeFantasyLand((ref List<Card> list) => list.AddRange(hand));
 		Assert.Null(m_rules.GetFantasyLandResult());
