@@ -188,14 +188,14 @@ public class GameRules : MonoBehaviour
 			if (heighesClassic != PokerHands.TRIPLES) {
 				switch (this.m_evaluateHelper [i]) {
 					case 3:
-						nHighestClassicTripleValue = (byte)i;
+						nHighestClassicTripleValue = i;
 						heighesClassic = PokerHands.TRIPLES;
 						// A top triple of 2s scores 10, rising by one per rank.
 						score.m_nTopRow = (int)ScoringTOP.TOP_TRIPPLE_START + i;
 						break;
 					case 2:
 						heighesClassic = PokerHands.ONE_PAIR;
-						nHighestClassicPairValue = (byte)i;
+						nHighestClassicPairValue = i;
 						// Only pairs from slot 4 (rank 6) up score: 6s give 1, aces give 9.
 						if (i >= 4) {
 							score.m_nTopRow = (int)ScoringTOP.TOP_PAIR_START + (i - 4);
@@ -579,7 +579,7 @@ public class GameRules : MonoBehaviour
 										tempList.Clear ();
 										// A fresh 13-card copy for each split because cards are
 										// removed from it below.
-										tempList = m_fantasyLandHand.GetRange (0, 13);
+										tempList = m_fantasyLandHand.GetRange (0, Utils.FANTASYLAND_CARDS);
 										resultTemp.Clear ();
 										resultTemp.Add (tempList [x]);
 										resultTemp.Add (tempList [y]);
@@ -611,7 +611,7 @@ public class GameRules : MonoBehaviour
 
 										Evaluate (ref scoreTemp, ref resultTemp, true);
 										if (m_fantasyLandScore.CheckAndUpdate (scoreTemp)) {
-											result = resultTemp.GetRange (0, 13);
+											result = resultTemp.GetRange (0, Utils.FANTASYLAND_CARDS);
 										}
 									}
 								}
@@ -626,7 +626,7 @@ public class GameRules : MonoBehaviour
 		if (result.Count != 0) {
 			// Adds the best arrangement into the main score only if some arrangement beat zero.
 			m_gameScore.m_nTotalScore += m_fantasyLandScore.m_nTotalScore;
-			for (int i = 0; i < 13; ++i) {
+			for (int i = 0; i < Utils.FANTASYLAND_CARDS; ++i) {
 				m_fantasyLandHand [i] = result [i];
 			}
 		}
