@@ -27,8 +27,7 @@ public class FPSDisplay : MonoBehaviour
 		if( timeleft <= 0.0 ) {
 			float fps = accum / frames;
 			// Shows the raw float with no rounding.
-			string format = string.Empty + fps;
-			this.GetComponent<Text>().text = format;
+			this.GetComponent<Text>().text = string.Empty + fps;
 			
 			timeleft = frequency;
 			accum = 0.0F;
