@@ -12,12 +12,12 @@ public enum eSuitTypes : byte
 
 public class Utils {
 	
-	/// <summary>
-	/// 13 matches the number of table card positions given in s_tutorial01.
-	/// </summary>
 	public static readonly byte FIRST_HAND_NO = 5;
 	public static readonly byte HAND_NO = 3;
 	public static readonly byte HANDS_TO_DEAL = 5;
+	/// <summary>
+	/// 13 matches the number of table card positions given in s_tutorial01.
+	/// </summary>
 	public static readonly byte FANTASYLAND_CARDS = 13;
 	
 	public static readonly string s_BestScore = "Best Score";
