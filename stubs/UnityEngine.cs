@@ -141,7 +141,7 @@ namespace UnityEngine
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 
-		List<Transform> Siblings { get { return parent == null ? Engine.s_roots : parent.m_children; } }
+		internal List<Transform> Siblings { get { return parent == null ? Engine.s_roots : parent.m_children; } }
 
 		public void SetParent(Transform newParent)
 		{
@@ -446,7 +446,7 @@ namespace UnityEngine
 			foreach (Component c in go.m_components)
 				c.m_bDestroyed = true;
 			go.m_bDestroyed = true;
-			(go.transform.parent == null ? s_roots : go.transform.parent.m_children).Remove(go.transform);
+			go.transform.Siblings.Remove(go.transform);
 			s_objects.Remove(go);
 			s_routines.RemoveAll(r => ReferenceEquals(r.owner.gameObject, go));
 		}
